@@ -1,4 +1,5 @@
 using System;
+using Intel.SoftwareManager.Core;
 using Intel.SoftwareManager.Core.LocalStore;
 using Xunit;
 
@@ -27,6 +28,31 @@ namespace Tests
             LocalStoreDataManager.Default = new LocalStoreDataManager();
             Assert.True(LocalStoreDataManager.Default.LoadHistory());
             Assert.Equal(0, LocalStoreDataManager.Default.DataSetHistory.History.Rows.Count);
+        }
+
+        [Fact]
+        public void HistoryAboveTheCapDropsTheOldestRowOnEveryAdd()
+        {
+            int cap = Core.MaxHistoryRecordsNumber;
+            try
+            {
+                Core.MaxHistoryRecordsNumber = 2;
+                LocalStoreDataManager.Default = new LocalStoreDataManager();
+                DataSetHistory.HistoryDataTable history = LocalStoreDataManager.Default.DataSetHistory.History;
+                history.AddHistoryRow("a", "Installed", DateTime.Now);
+                history.AddHistoryRow("b", "Installed", DateTime.Now);
+                history.AddHistoryRow("c", "Installed", DateTime.Now);
+
+                HistoryUpdater.AddHistoryItem("d", HistoryUpdater.EHistoryStatus.Installed);
+
+                Assert.Equal(3, history.Rows.Count);
+                Assert.Equal("b", history.Rows[0]["title"]);
+                Assert.Equal("d", history.Rows[2]["title"]);
+            }
+            finally
+            {
+                Core.MaxHistoryRecordsNumber = cap;
+            }
         }
     }
 }

@@ -21,10 +21,13 @@ namespace Tests
 
         [Theory]
         [InlineData(LicenseMsg.ELicenseType.EvaluationExpiration, LicenseMsg.ELicenseExpirationStatus.Ok, 40, "Trial product is available until {0}")]
+        [InlineData(LicenseMsg.ELicenseType.EvaluationExpiration, LicenseMsg.ELicenseExpirationStatus.Warning, 7, "Trial product is going to expire at {0}")]
         [InlineData(LicenseMsg.ELicenseType.EvaluationExpiration, LicenseMsg.ELicenseExpirationStatus.Expired, int.MaxValue, "Trial product has expired")]
         [InlineData(LicenseMsg.ELicenseType.EvaluationExpiration, LicenseMsg.ELicenseExpirationStatus.Expired12MAgo, -400, "")]
+        [InlineData(LicenseMsg.ELicenseType.SubscriptionExpiration, LicenseMsg.ELicenseExpirationStatus.Warning, 7, "Subscription is going to expire at {0}")]
         [InlineData(LicenseMsg.ELicenseType.SubscriptionExpiration, LicenseMsg.ELicenseExpirationStatus.Expired12MAgo, -400, "Subscription has expired at {0}")]
         [InlineData(LicenseMsg.ELicenseType.SubscriptionExpiration, LicenseMsg.ELicenseExpirationStatus.Ok, int.MaxValue, "Subscription is available")]
+        [InlineData(LicenseMsg.ELicenseType.LicenseExpiration, LicenseMsg.ELicenseExpirationStatus.Warning, 7, "License is going to expire at {0}")]
         [InlineData(LicenseMsg.ELicenseType.LicenseExpiration, LicenseMsg.ELicenseExpirationStatus.Expired, -1, "License has expired at {0}")]
         [InlineData(LicenseMsg.ELicenseType.LicenseExpiration, LicenseMsg.ELicenseExpirationStatus.Ok, int.MaxValue, "Available")]
         [InlineData(LicenseMsg.ELicenseType.RetiredLicense, LicenseMsg.ELicenseExpirationStatus.Ok, 40, "Retired product")]
@@ -78,6 +81,15 @@ namespace Tests
             licence = Licence(LicenseMsg.ELicenseType.IncorrectLicense, LicenseMsg.ELicenseExpirationStatus.Unknown, int.MaxValue);
             licence.InitCalculatedFields();
             Assert.False(licence.ActivationIsSupported);
+        }
+
+        [Fact]
+        public void SkippedFileNamesLeaveNoSeparator()
+        {
+            LicenseMsg licence = new LicenseMsg();
+            licence.LicenseFilesList = new List<string> { "NONE", "a", "", "NONE", "b" };
+
+            Assert.Equal("a; b", licence.GetLicenseFilesListString());
         }
     }
 }

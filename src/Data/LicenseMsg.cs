@@ -135,21 +135,20 @@ namespace Intel.SoftwareManager.Core.Data
         }
 
         /// <summary>
-        /// Joins file names with "; ". The separator is added before the check on the name, so an
-        /// empty or UndefinedProperty entry still leaves its separator. For example, ["a", "NONE",
-        /// "b"] gives "a; ; b".
+        /// Joins file names with "; ". An empty or UndefinedProperty entry is skipped with its
+        /// separator. For example, ["a", "NONE", "b"] gives "a; b".
         /// </summary>
         public string GetLicenseFilesListString()
         {
             string licenseFilesListString = "";
             foreach (string fileName in _licenseFilesList)
             {
-                if (licenseFilesListString != "")
-                {
-                    licenseFilesListString += "; ";
-                }
                 if ((fileName != "") && (fileName != Product.UndefinedProperty))
                 {
+                    if (licenseFilesListString != "")
+                    {
+                        licenseFilesListString += "; ";
+                    }
                     licenseFilesListString += fileName;
                 }
             }
@@ -165,7 +164,7 @@ namespace Intel.SoftwareManager.Core.Data
             string endDateStr = "";
             // Whole days from today's midnight to the end date, rounded by Convert.ToInt32. An end
             // date 3 days ahead at 00:00 gives 3. It is only used in the Warning strings, which
-            // take it as the first format argument.
+            // take it as the second format argument, after the date.
             int remainingTime = 0;
             if (_licenseExpirationEndDate != DateTime.MaxValue)
             {
@@ -183,7 +182,7 @@ namespace Intel.SoftwareManager.Core.Data
                             break;
                         case ELicenseExpirationStatus.Warning:
                             endDateStr = (_licenseExpirationEndDate != DateTime.MaxValue)
-                                        ? string.Format(Resources.activation_msg_eval_expire_at, remainingTime, _licenseExpirationEndDate.ToString("dd MMMM yyyy"))
+                                        ? string.Format(Resources.activation_msg_eval_expire_at, _licenseExpirationEndDate.ToString("dd MMMM yyyy"), remainingTime)
                                         : Resources.activation_msg_eval_expire;
                             break;
                         case ELicenseExpirationStatus.Ok:
@@ -210,7 +209,7 @@ namespace Intel.SoftwareManager.Core.Data
                             break;
                         case ELicenseExpirationStatus.Warning:
                             endDateStr = (_licenseExpirationEndDate != DateTime.MaxValue)
-                                        ? string.Format(Resources.activation_msg_subscription_expire_at, remainingTime, _licenseExpirationEndDate.ToString("dd MMMM yyyy"))
+                                        ? string.Format(Resources.activation_msg_subscription_expire_at, _licenseExpirationEndDate.ToString("dd MMMM yyyy"), remainingTime)
                                         : Resources.activation_msg_subscription_expire;
                             break;
                         case ELicenseExpirationStatus.Ok:
@@ -231,7 +230,7 @@ namespace Intel.SoftwareManager.Core.Data
                             break;
                         case ELicenseExpirationStatus.Warning:
                             endDateStr = (_licenseExpirationEndDate != DateTime.MaxValue)
-                                        ? string.Format(Resources.activation_msg_license_expire_at, remainingTime, _licenseExpirationEndDate.ToString("dd MMMM yyyy"))
+                                        ? string.Format(Resources.activation_msg_license_expire_at, _licenseExpirationEndDate.ToString("dd MMMM yyyy"), remainingTime)
                                         : Resources.activation_msg_license_expire;
                             break;
                         case ELicenseExpirationStatus.Ok:

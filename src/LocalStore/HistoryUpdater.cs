@@ -57,9 +57,9 @@ namespace Intel.SoftwareManager.Core.LocalStore
         {
             Log.LogMessage("Add History Item: '" + title + "', " + status + ", " + date.ToString());
 
-            // Equality, not >=, keeps the cap: one row is dropped per add, so a history loaded
-            // above the limit stays at that size instead of shrinking.
-            if (LocalStoreDataManager.Default.DataSetHistory.History.Rows.Count == Core.MaxHistoryRecordsNumber)
+            // One row is dropped per add at or above the cap, so a history loaded above the limit
+            // stays at that size instead of growing.
+            if (LocalStoreDataManager.Default.DataSetHistory.History.Rows.Count >= Core.MaxHistoryRecordsNumber)
             {
                 // Row 0 is the oldest entry because rows are always appended, so this discards the
                 // oldest first.
