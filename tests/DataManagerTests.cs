@@ -21,6 +21,7 @@ namespace Tests
             Assert.Equal(new[] { "u1", "u2", "u3" }, dataManager.ListDownload.Select(d => d.UpdateMsg.Id));
             Assert.Equal(new[] { 0, 1, 0 }, dataManager.ListDownload.Select(d => d.UpdateMsg.HierarchyLevel));
             Assert.Equal(new[] { "n2", "n1" }, dataManager.ListNewsMsg.Select(n => n.Id));
+            Assert.True(dataManager.ListNewsMsg[0].IsNew);
             Assert.Equal(new[] { "l3", "l2", "l1" }, dataManager.ListLicenseMsg.Select(l => l.Id));
 
             UpdateMsg update = dataManager.ListDownload[0].UpdateMsg;
@@ -40,6 +41,7 @@ namespace Tests
             Assert.Equal(DateTime.Today.AddDays(10), licence.LicenseExpirationEndDate);
             Assert.Equal("a.lic; b.lic", licence.GetLicenseFilesListString());
             Assert.False(licence.IsRead);
+            Assert.True(dataManager.ListLicenseMsg[2].IsRead);
         }
 
         [Fact]

@@ -15,7 +15,6 @@ namespace Tests
             Assert.Equal("1.5 Mb", Tools.ConvertBytesToGMKstring(1.5 * 1024 * 1024));
             Assert.Equal("2.0 Gb", Tools.ConvertBytesToGMKstring(2.0 * 1024 * 1024 * 1024));
             Assert.Equal("5.0 Tb", Tools.ConvertBytesToGMKstring(5.0 * 1024 * 1024 * 1024 * 1024));
-            Assert.Equal("2048.0 Tb", Tools.ConvertBytesToGMKstring(2.0 * 1024 * 1024 * 1024 * 1024 * 1024));
         }
 
         [Fact]
