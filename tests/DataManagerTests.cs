@@ -58,6 +58,12 @@ namespace Tests
             Assert.Equal(new[] { "l4", "l3", "l2", "l1" }, dataManager.ListLicenseMsg.Select(l => l.Id));
             Assert.True(dataManager.ListLicenseMsg.Single(l => l.Id == "l2").IsRead);
             Assert.Equal(3, dataManager.ListDownload.Count);
+
+            TestPlugin broken = TestData.Sample("B");
+            broken.LicenseData = "<product_data>";
+            dataManager = TestData.Refresh(broken, plugin);
+            Assert.True(dataManager.UpdateLicenceMessages());
+            Assert.Equal(4, dataManager.ListLicenseMsg.Count);
         }
 
         [Fact]
@@ -125,6 +131,12 @@ namespace Tests
 
             Assert.Equal(DataManager.EGetDataStatus.ErrorNoUpdateServerConnection, TestData.Refresh(broken, offline).GetDataStatus);
             Assert.Equal(DataManager.EGetDataStatus.Success, TestData.Refresh(TestData.Sample("C"), broken).GetDataStatus);
+
+            TestPlugin brokenLicences = TestData.Sample("D");
+            brokenLicences.LicenseData = "<product_data>";
+            dataManager = TestData.Refresh(brokenLicences, TestData.Sample("C"));
+            Assert.Equal(4, dataManager.ListProducts.Count);
+            Assert.Equal(3, dataManager.ListLicenseMsg.Count);
         }
 
         [Fact]

@@ -169,7 +169,7 @@ namespace Intel.SoftwareManager.Core.Data
                     {
                         Log.LogError("Error during parsing license data XML raw data");
                         getDataStatusListFrom_DataProviderList[index] = EGetDataStatus.ErrorUnknown;
-                        break;
+                        continue;
                     }
                     SaveProductDataToStorage(licenseDataParser);
                 }
@@ -547,7 +547,7 @@ namespace Intel.SoftwareManager.Core.Data
                     {
                         Log.LogError("Error during parsing license data XML raw data");
                         getDataStatusListFrom_DataProviderList[index] = EGetDataStatus.ErrorUnknown;
-                        break;
+                        continue;
                     }
                     SaveProductDataToStorage(licenseDataParser);
                 }
